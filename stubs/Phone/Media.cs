@@ -1,0 +1,132 @@
+// Stand-in for the Windows Phone runtime (System.Windows.Media, Imaging and Animation): brushes,
+// pictures, transforms and storyboards. There is no renderer: a storyboard applies its end values
+// at once, and a picture keeps its address.
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Markup;
+
+namespace System.Windows.Media
+{
+    public enum Stretch { None, Fill, Uniform, UniformToFill }
+
+    public struct Color
+    {
+        public byte A, R, G, B;
+        public override string ToString() { return string.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", A, R, G, B); }
+    }
+
+    public class Brush { }
+
+    public class SolidColorBrush : Brush
+    {
+        public SolidColorBrush(Color color) { Color = color; }
+        public Color Color { get; set; }
+        public override string ToString() { return Color.ToString(); }
+    }
+
+    public class ImageSource { }
+
+    public class ImageBrush : Brush
+    {
+        public ImageSource ImageSource { get; set; }
+        public Stretch Stretch { get; set; }
+        public override string ToString() { return "picture " + ImageSource; }
+    }
+
+    public class FontFamily
+    {
+        public FontFamily(string source) { Source = source; }
+        public string Source { get; }
+    }
+
+    public class Transform { }
+
+    public class CompositeTransform : Transform
+    {
+        public double TranslateX { get; set; }
+        public double TranslateY { get; set; }
+    }
+}
+
+namespace System.Windows.Media.Imaging
+{
+    public class BitmapImage : ImageSource
+    {
+        public BitmapImage() { }
+        public BitmapImage(Uri uriSource) { UriSource = uriSource; }
+        public Uri UriSource { get; set; }
+        public override string ToString() { return UriSource?.OriginalString; }
+    }
+}
+
+namespace System.Windows.Media.Animation
+{
+    public struct KeyTime
+    {
+        public TimeSpan TimeSpan { get; private set; }
+        public static KeyTime FromTimeSpan(TimeSpan timeSpan) { return new KeyTime { TimeSpan = timeSpan }; }
+    }
+
+    public class Timeline : DependencyObject
+    {
+        public Duration Duration { get; set; }
+    }
+
+    public class DoubleAnimation : Timeline
+    {
+        public double? From { get; set; }
+        public double? To { get; set; }
+    }
+
+    public class ObjectKeyFrame : DependencyObject
+    {
+        public KeyTime KeyTime { get; set; }
+        public object Value { get; set; }
+    }
+
+    public class DiscreteObjectKeyFrame : ObjectKeyFrame { }
+
+    [ContentProperty("KeyFrames")]
+    public class ObjectAnimationUsingKeyFrames : Timeline
+    {
+        public List<ObjectKeyFrame> KeyFrames { get; } = new List<ObjectKeyFrame>();
+    }
+
+    [ContentProperty("Children")]
+    public class Storyboard : Timeline
+    {
+        public List<Timeline> Children { get; } = new List<Timeline>();
+
+        public static void SetTarget(Timeline timeline, DependencyObject target) { timeline.Attached["Storyboard.Target"] = target; }
+        public static void SetTargetName(Timeline timeline, string name) { timeline.Attached["Storyboard.TargetName"] = name; }
+        public static void SetTargetProperty(Timeline timeline, PropertyPath path) { timeline.Attached["Storyboard.TargetProperty"] = path; }
+
+        /// <summary>Applies each animation's end value at once.</summary>
+        public void Begin()
+        {
+            foreach (Timeline t in Children)
+            {
+                object target;
+                if (!t.Attached.TryGetValue("Storyboard.Target", out target))
+                    target = XamlLoader.Find(NameScopeRoot, (string)t.Attached["Storyboard.TargetName"]);
+                object value = t is DoubleAnimation d ? d.To
+                    : ((ObjectAnimationUsingKeyFrames)t).KeyFrames[((ObjectAnimationUsingKeyFrames)t).KeyFrames.Count - 1].Value;
+                SetPath(target, ((PropertyPath)t.Attached["Storyboard.TargetProperty"]).Path, value);
+            }
+        }
+
+        /// <summary>Follows a path such as "Opacity" or "(UIElement.RenderTransform).(CompositeTransform.TranslateY)".</summary>
+        private static void SetPath(object target, string path, object value)
+        {
+            string[] steps = path.Replace("(", "").Replace(")", "").Split('.');
+            // Each step is "Owner.Property" in parentheses, or a plain property name.
+            var names = new List<string>();
+            for (int i = 0; i < steps.Length; i++)
+                if (path.Contains("(")) { names.Add(steps[i + 1]); i++; } else names.Add(steps[i]);
+            for (int i = 0; i < names.Count - 1; i++)
+                target = target.GetType().GetProperty(names[i]).GetValue(target);
+            PropertyInfo last = target.GetType().GetProperty(names[names.Count - 1]);
+            last.SetValue(target, value is string s ? XamlLoader.ConvertValue(s, last.PropertyType) : value);
+        }
+    }
+}
