@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
@@ -16,7 +15,6 @@ using Coding4Fun.Phone.Controls;
 using System.Xml.Linq;
 using System.IO.IsolatedStorage;
 using System.Windows.Media.Imaging;
-using Microsoft.Phone.Tasks;
 
 namespace Android_Web_Browser
 {
