@@ -1080,13 +1080,14 @@ NavigationEventArgs e)
         }
         /// <summary>
         /// Fills the forecast list from the service's XML, one entry per &lt;weather&gt; element.
-        /// After an error the message is shown but parsing still runs on e.Result.
+        /// After an error only the message is shown.
         /// </summary>
         private void webclient2_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
             if (e.Error != null)
             {
                 MessageBox.Show("error");
+                return;
             }
             // LINQ is lazy, so the element lookups run when the ListBox enumerates the items. A
             // <weather> without one of these children throws at that point.
@@ -1398,12 +1399,12 @@ NavigationEventArgs e)
                     }
                 }
             }
-            // Auto-loads the saved place only when the TS1 marker is in DataKey. This step also
-            // reads DataKey, which is expected to exist whenever "Weather" does.
+            // Auto-loads the saved place only when the TS1 marker is in DataKey. A missing DataKey
+            // (no setting changed yet) counts as no flags set.
             if (IsolatedStorageSettings.ApplicationSettings.Contains("Weather"))
             {
                 string mystring = IsolatedStorageSettings.ApplicationSettings["Weather"] as string;
-                string mystring2 = IsolatedStorageSettings.ApplicationSettings["DataKey"] as string;
+                string mystring2 = IsolatedStorageSettings.ApplicationSettings.Contains("DataKey") ? IsolatedStorageSettings.ApplicationSettings["DataKey"] as string : "";
                 if (mystring2.Contains("ts1ischecked"))
                 {
                     textBox2.Text = mystring;
