@@ -1243,12 +1243,12 @@ NavigationEventArgs e)
             FqlSample();
         }
         /// <summary>
-        /// Builds the square profile picture URL with the token. The result is kept only in the
-        /// local variable.
+        /// Builds the square profile picture URL with the token and shows it in picProfile.
         /// </summary>
         private void GetUserProfilePicture()
         {
             string profilePictureUrl = string.Format("https://graph.facebook.com/{0}/picture?type={1}&access_token={2}", _userId, "square", _accessToken);
+            Dispatcher.BeginInvoke(() => picProfile.Source = new BitmapImage(new Uri(profilePictureUrl, UriKind.Absolute)));
         }
         /// <summary>
         /// Reads the "me" object and shows the name fields. Keys absent from the response make the
