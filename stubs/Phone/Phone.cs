@@ -40,6 +40,8 @@ namespace PhoneStandIn
         /// <summary>Turns the phone on: a UI thread, and the console printing to the given writer.</summary>
         public static Phone Start(TextWriter output)
         {
+            Phone old = Current;
+            if (old != null) old.Invoke(() => old.End("the phone was restarted"));
             Current = new Phone(output);
             Dispatcher.Current = Current.dispatcher;
             return Current;
@@ -63,6 +65,7 @@ namespace PhoneStandIn
         {
             string line;
             while (!Ended && (line = input.ReadLine()) != null) Do(line);
+            Do("quit");
         }
 
         /// <summary>Does one user action, as DESIGN.md's console table lists them.</summary>
@@ -236,7 +239,7 @@ namespace PhoneStandIn
             if (name != null)
             {
                 FrameworkElement e = Find(name);
-                Print(e == null ? "[no element] " + name : Describe(e) + (e.Visibility == Visibility.Visible ? "" : " (collapsed)"));
+                Print(e == null ? "[no element] " + name : Describe(e) + (Ancestors(e).OfType<UIElement>().All(u => u.Visibility == Visibility.Visible) ? "" : " (hidden)"));
                 return;
             }
             var all = new List<FrameworkElement>();

@@ -50,6 +50,7 @@ namespace Microsoft.Phone.Controls
         {
             Dispatcher.BeginInvoke(() =>
             {
+                if (Content == null) Microsoft.Phone.Shell.PhoneApplicationService.Current?.RaiseLaunching();
                 PhoneApplicationPage page;
                 try
                 {

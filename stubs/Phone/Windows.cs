@@ -160,8 +160,6 @@ namespace System.Windows
 
     public class Application
     {
-        private UIElement rootVisual;
-
         public Application()
         {
             Current = this;
@@ -173,11 +171,7 @@ namespace System.Windows
         public SilverlightHost Host { get; } = new SilverlightHost();
         public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
 
-        public UIElement RootVisual
-        {
-            get { return rootVisual; }
-            set { rootVisual = value; }
-        }
+        public UIElement RootVisual { get; set; }
 
         /// <summary>Builds the XAML embedded in the component's assembly under the given path onto the component.</summary>
         public static void LoadComponent(object component, Uri resourceLocator)
