@@ -46,18 +46,10 @@ namespace System.Windows.Controls
     public class Control : FrameworkElement
     {
         public bool IsEnabled { get; set; } = true;
-        public Brush Background { get; set; }
         public Brush Foreground { get; set; }
-        public FontFamily FontFamily { get; set; }
         public double FontSize { get; set; }
         public Thickness BorderThickness { get; set; }
         public Thickness Padding { get; set; }
-
-        public bool Focus()
-        {
-            PhoneStandIn.Phone.Focus(this);
-            return true;
-        }
     }
 
     [ContentProperty("Content")]
@@ -83,7 +75,7 @@ namespace System.Windows.Controls
     public class Button : ContentControl
     {
         public event RoutedEventHandler Click;
-        internal virtual void OnClick() { Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this }); }
+        internal virtual void OnClick() { Click?.Invoke(this, new RoutedEventArgs()); }
     }
 
     public class ToggleButton : Button
@@ -99,8 +91,8 @@ namespace System.Windows.Controls
             {
                 if (isChecked == value) return;
                 isChecked = value;
-                if (value == true) Checked?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
-                else Unchecked?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+                if (value == true) Checked?.Invoke(this, new RoutedEventArgs());
+                else Unchecked?.Invoke(this, new RoutedEventArgs());
             }
         }
 

@@ -33,17 +33,10 @@ namespace System.Windows.Media
         public override string ToString() { return "picture " + ImageSource; }
     }
 
-    public class FontFamily
-    {
-        public FontFamily(string source) { Source = source; }
-        public string Source { get; }
-    }
-
     public class Transform { }
 
     public class CompositeTransform : Transform
     {
-        public double TranslateX { get; set; }
         public double TranslateY { get; set; }
     }
 }
@@ -52,9 +45,8 @@ namespace System.Windows.Media.Imaging
 {
     public class BitmapImage : ImageSource
     {
-        public BitmapImage() { }
         public BitmapImage(Uri uriSource) { UriSource = uriSource; }
-        public Uri UriSource { get; set; }
+        public Uri UriSource { get; }
         public override string ToString() { return UriSource?.OriginalString; }
     }
 }

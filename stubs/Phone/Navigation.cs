@@ -13,7 +13,6 @@ namespace System.Windows.Input
     {
         public KeyEventArgs(Key key) { Key = key; }
         public Key Key { get; }
-        public bool Handled { get; set; }
     }
 
     public delegate void KeyEventHandler(object sender, KeyEventArgs e);
@@ -27,14 +26,10 @@ namespace System.Windows.Input
 
 namespace System.Windows.Navigation
 {
-    public enum NavigationMode { New, Back }
-
     public class NavigationEventArgs : EventArgs
     {
-        public NavigationEventArgs(Uri uri, object content, NavigationMode mode) { Uri = uri; Content = content; NavigationMode = mode; }
+        public NavigationEventArgs(Uri uri) { Uri = uri; }
         public Uri Uri { get; }
-        public object Content { get; }
-        public NavigationMode NavigationMode { get; }
     }
 
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
@@ -59,9 +54,7 @@ namespace System.Windows.Navigation
     {
         private readonly PhoneApplicationFrame frame;
         internal NavigationService(PhoneApplicationFrame frame) { this.frame = frame; }
-        public bool CanGoBack { get { return frame.CanGoBack; } }
         public bool Navigate(Uri source) { return frame.Navigate(source); }
-        public void GoBack() { frame.GoBack(); }
     }
 }
 
@@ -100,16 +93,12 @@ namespace System.Windows.Threading
         /// <summary>True while nothing is queued or running.</summary>
         internal bool Idle { get { return Volatile.Read(ref pending) == 0; } }
 
-        public bool CheckAccess() { return Thread.CurrentThread == thread; }
-
         public void BeginInvoke(Action a)
         {
             Interlocked.Increment(ref pending);
             try { queue.Add(a); }
             catch (InvalidOperationException) { Interlocked.Decrement(ref pending); }
         }
-
-        public void BeginInvoke(Delegate d, params object[] args) { BeginInvoke(() => d.DynamicInvoke(args)); }
 
         /// <summary>Ends the UI thread: what is still queued is dropped.</summary>
         internal void Stop()

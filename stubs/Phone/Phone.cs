@@ -1,12 +1,10 @@
 // Stand-in for the phone itself: the UI thread, the end of the app, and a console in place of the
 // screen and the keys. One line is one user action; what happens is printed as it happens.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
@@ -194,7 +192,6 @@ namespace PhoneStandIn
 
         private void Unhandled(Exception ex)
         {
-            if (ex is TargetInvocationException && ex.InnerException != null) ex = ex.InnerException;
             if (Application.Current != null && Application.Current.RaiseUnhandledException(ex)) return;
             End("unhandled " + ex.GetType().Name + ": " + ex.Message);
         }

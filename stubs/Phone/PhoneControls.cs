@@ -2,7 +2,6 @@
 // Coding4Fun about prompt, and IsolatedStorageSettings): the frame and its pages, the WebBrowser
 // without a renderer, and the toolkit controls that the app's XAML uses.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
@@ -28,7 +27,6 @@ namespace Microsoft.Phone.Controls
         public NavigationService NavigationService { get; internal set; }
         public NavigationContext NavigationContext { get; internal set; }
 
-        protected internal virtual void OnNavigatedTo(NavigationEventArgs e) { }
         protected internal virtual void OnBackKeyPress(CancelEventArgs e) { }
     }
 
@@ -43,8 +41,6 @@ namespace Microsoft.Phone.Controls
 
         public event NavigatedEventHandler Navigated;
         public event NavigationFailedEventHandler NavigationFailed;
-
-        public bool CanGoBack { get { return backStack.Count > 0; } }
 
         public bool Navigate(Uri source)
         {
@@ -65,15 +61,9 @@ namespace Microsoft.Phone.Controls
                 }
                 if (Content is PhoneApplicationPage previous)
                     backStack.Push(new KeyValuePair<Uri, PhoneApplicationPage>(current, previous));
-                Show(source, page, NavigationMode.New);
+                Show(source, page);
             });
             return true;
-        }
-
-        public void GoBack()
-        {
-            KeyValuePair<Uri, PhoneApplicationPage> entry = backStack.Pop();
-            Show(entry.Key, entry.Value, NavigationMode.Back);
         }
 
         internal void PressBackKey()
@@ -81,7 +71,11 @@ namespace Microsoft.Phone.Controls
             var e = new CancelEventArgs();
             (Content as PhoneApplicationPage)?.OnBackKeyPress(e);
             if (e.Cancel) return;
-            if (CanGoBack) GoBack();
+            if (backStack.Count > 0)
+            {
+                KeyValuePair<Uri, PhoneApplicationPage> entry = backStack.Pop();
+                Show(entry.Key, entry.Value);
+            }
             else PhoneStandIn.Phone.Current.End("closed with the back key");
         }
 
@@ -105,7 +99,7 @@ namespace Microsoft.Phone.Controls
             }
         }
 
-        private void Show(Uri uri, PhoneApplicationPage page, NavigationMode mode)
+        private void Show(Uri uri, PhoneApplicationPage page)
         {
             var query = new Dictionary<string, string>();
             string[] parts = uri.OriginalString.Split(new[] { '?' }, 2);
@@ -121,9 +115,7 @@ namespace Microsoft.Phone.Controls
             page.NavigationContext = new NavigationContext(query);
             PhoneStandIn.Phone.Current.PageShown();
             PhoneStandIn.Phone.Print("[page] " + uri.OriginalString);
-            var e = new NavigationEventArgs(uri, page, mode);
-            Navigated?.Invoke(this, e);
-            page.OnNavigatedTo(e);
+            Navigated?.Invoke(this, new NavigationEventArgs(uri));
             page.RaiseLoaded();
         }
     }
@@ -186,7 +178,7 @@ namespace Microsoft.Phone.Controls
                 }
                 Headers = headers;
                 Source = uri;
-                Navigated?.Invoke(this, new NavigationEventArgs(uri, null, NavigationMode.New));
+                Navigated?.Invoke(this, new NavigationEventArgs(uri));
             });
         }
     }
@@ -234,10 +226,7 @@ namespace Microsoft.Phone.Controls
         }
     }
 
-    public class GestureEventArgs : EventArgs
-    {
-        public bool Handled { get; set; }
-    }
+    public class GestureEventArgs : EventArgs { }
 
     public class FlickGestureEventArgs : GestureEventArgs
     {
@@ -313,7 +302,7 @@ namespace System.IO.IsolatedStorage
     /// The app's settings, kept in a file per app under the folder that PHONE_STORAGE names; written
     /// on Save() and when the app ends.
     /// </summary>
-    public sealed class IsolatedStorageSettings : IEnumerable<KeyValuePair<string, object>>
+    public sealed class IsolatedStorageSettings
     {
         private static IsolatedStorageSettings current;
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
@@ -358,8 +347,5 @@ namespace System.IO.IsolatedStorage
             current?.Save();
             current = null;
         }
-
-        public IEnumerator<KeyValuePair<string, object>> GetEnumerator() { return values.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 }

@@ -41,7 +41,6 @@ namespace System.Windows
     public enum HorizontalAlignment { Left, Center, Right, Stretch }
     public enum VerticalAlignment { Top, Center, Bottom, Stretch }
     public enum TextWrapping { NoWrap, Wrap }
-    public enum MessageBoxButton { OK, OKCancel }
     public enum MessageBoxResult { None, OK, Cancel }
 
     public struct Thickness
@@ -70,10 +69,7 @@ namespace System.Windows
         public string Path { get; }
     }
 
-    public class RoutedEventArgs : EventArgs
-    {
-        public object OriginalSource { get; set; }
-    }
+    public class RoutedEventArgs : EventArgs { }
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
@@ -85,8 +81,6 @@ namespace System.Windows
     }
 
     public class ResourceDictionary : Dictionary<object, object> { }
-
-    public class Style { }
 
     /// <summary>Keeps its XAML, and builds one copy of it for each data item.</summary>
     public class DataTemplate : DependencyObject
@@ -128,9 +122,9 @@ namespace System.Windows
         public event RoutedEventHandler LostFocus;
         public event KeyEventHandler KeyDown;
 
-        internal void RaiseGotFocus() { GotFocus?.Invoke(this, new RoutedEventArgs { OriginalSource = this }); }
-        internal void RaiseLostFocus() { LostFocus?.Invoke(this, new RoutedEventArgs { OriginalSource = this }); }
-        internal void RaiseKeyDown(Key key) { KeyDown?.Invoke(this, new KeyEventArgs(key) { OriginalSource = this }); }
+        internal void RaiseGotFocus() { GotFocus?.Invoke(this, new RoutedEventArgs()); }
+        internal void RaiseLostFocus() { LostFocus?.Invoke(this, new RoutedEventArgs()); }
+        internal void RaiseKeyDown(Key key) { KeyDown?.Invoke(this, new KeyEventArgs(key)); }
     }
 
     public class FrameworkElement : UIElement
@@ -141,8 +135,6 @@ namespace System.Windows
         public double Height { get; set; } = double.NaN;
         public HorizontalAlignment HorizontalAlignment { get; set; }
         public VerticalAlignment VerticalAlignment { get; set; }
-        public Style Style { get; set; }
-        public object DataContext { get; set; }
         public ResourceDictionary Resources { get; } = new ResourceDictionary();
         public DependencyObject Parent { get; internal set; }
         public event RoutedEventHandler Loaded;
@@ -152,7 +144,7 @@ namespace System.Windows
             return XamlLoader.Find(NameScopeRoot ?? this, name);
         }
 
-        internal void RaiseLoaded() { Loaded?.Invoke(this, new RoutedEventArgs { OriginalSource = this }); }
+        internal void RaiseLoaded() { Loaded?.Invoke(this, new RoutedEventArgs()); }
 
         /// <summary>The objects below this one in the tree, for the stand-in's screen.</summary>
         internal virtual IEnumerable LogicalChildren { get { yield break; } }

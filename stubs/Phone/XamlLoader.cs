@@ -56,7 +56,6 @@ namespace System.Windows
             Type type = ResolveType(xml.Name.NamespaceName, xml.Name.LocalName);
             object obj = Activator.CreateInstance(type);
             if (obj is DependencyObject d) d.NameScopeRoot = root;
-            if (obj is FrameworkElement fe && dataContext != null) fe.DataContext = dataContext;
             Apply(root, obj, xml, dataContext);
             return obj;
         }
@@ -218,7 +217,7 @@ namespace System.Windows
             if (type == typeof(ImageSource)) return new BitmapImage(new Uri(text, UriKind.RelativeOrAbsolute));
             if (type == typeof(Duration)) return new Duration(TimeSpan.Parse(text, CultureInfo.InvariantCulture));
             if (type == typeof(KeyTime)) return KeyTime.FromTimeSpan(TimeSpan.Parse(text, CultureInfo.InvariantCulture));
-            // PropertyPath, FontFamily, InputScope: made from their text.
+            // PropertyPath and InputScope: made from their text.
             return Activator.CreateInstance(type, text);
         }
 
