@@ -2,6 +2,7 @@
 // pictures, transforms and storyboards. There is no renderer: a storyboard applies its end values
 // at once, and a picture keeps its address.
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Markup;
 
@@ -101,8 +102,7 @@ namespace System.Windows.Media.Animation
                 object target;
                 if (!t.Attached.TryGetValue("Storyboard.Target", out target))
                     target = XamlLoader.Find(NameScopeRoot, (string)t.Attached["Storyboard.TargetName"]);
-                object value = t is DoubleAnimation d ? d.To
-                    : ((ObjectAnimationUsingKeyFrames)t).KeyFrames[((ObjectAnimationUsingKeyFrames)t).KeyFrames.Count - 1].Value;
+                object value = t is DoubleAnimation d ? d.To : ((ObjectAnimationUsingKeyFrames)t).KeyFrames.Last().Value;
                 SetPath(target, ((PropertyPath)t.Attached["Storyboard.TargetProperty"]).Path, value);
             }
         }
@@ -110,14 +110,13 @@ namespace System.Windows.Media.Animation
         /// <summary>Follows a path such as "Opacity" or "(UIElement.RenderTransform).(CompositeTransform.TranslateY)".</summary>
         private static void SetPath(object target, string path, object value)
         {
-            string[] steps = path.Replace("(", "").Replace(")", "").Split('.');
-            // Each step is "Owner.Property" in parentheses, or a plain property name.
-            var names = new List<string>();
-            for (int i = 0; i < steps.Length; i++)
-                if (path.Contains("(")) { names.Add(steps[i + 1]); i++; } else names.Add(steps[i]);
-            for (int i = 0; i < names.Count - 1; i++)
+            // Each step is "(Owner.Property)", or the path is one plain property name.
+            string[] names = path.StartsWith("(")
+                ? path.Split(new[] { ").(" }, StringSplitOptions.None).Select(step => step.Trim('(', ')').Split('.')[1]).ToArray()
+                : new[] { path };
+            for (int i = 0; i < names.Length - 1; i++)
                 target = target.GetType().GetProperty(names[i]).GetValue(target);
-            PropertyInfo last = target.GetType().GetProperty(names[names.Count - 1]);
+            PropertyInfo last = target.GetType().GetProperty(names[names.Length - 1]);
             last.SetValue(target, value is string s ? XamlLoader.ConvertValue(s, last.PropertyType) : value);
         }
     }
