@@ -103,13 +103,20 @@ namespace Tests
         }
 
         [Fact]
-        public void BackInATabWithNothingLoadedDoesNothing()
+        public void BackForwardAndRefreshInATabWithNothingLoadedDoNothing()
         {
             using (var app = OpenBrowser())
             {
-                app.Do("tap CB1", "tap tab2", "tap backButton");
+                app.Do("tap CB1", "tap tab2", "tap backButton", "tap button2", "tap refresh", "icon textBox1",
+                    "hold wb2", "tap refresh", "hold wb2", "tap forward");
                 Assert.Null(app.Get<WebBrowser>("wb2").Source);
+                Assert.DoesNotContain("[wb2]", app.Output);
                 Assert.False(app.Phone.Ended);
+
+                string reload = "[wb1] http://www.google.com/search?&q=start  (" + Chrome + ")";
+                int loads = Count(app.Output, reload);
+                app.Do("tap tab1", "tap refresh");
+                Assert.Equal(loads + 1, Count(app.Output, reload));
             }
         }
 

@@ -271,10 +271,13 @@ namespace Android_Web_Browser
         }
         /// <summary>
         /// Reloads the current tab by navigating again to its own Source with the selected user
-        /// agent. If that tab has never loaded a page, Source is null and the call throws.
+        /// agent. The catch absorbs the failure in a tab that has never loaded a page, where Source
+        /// is null.
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
+            try
+            {
             if (wb1.IsEnabled == true)
             {
                 wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
@@ -306,6 +309,10 @@ namespace Android_Web_Browser
             if (wb8.IsEnabled == true)
             {
                 wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+            }
+            }
+            catch
+            {
             }
         }
         private void textBox1_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
@@ -730,6 +737,8 @@ BitmapImage(uri);
         /// </summary>
         private void button2_Click(object sender, RoutedEventArgs e)
         {
+            try
+            {
             if (wb1.IsEnabled == true)
             {
                 wb1.InvokeScript("eval", new string[] { "history.go(1)" });
@@ -761,6 +770,10 @@ BitmapImage(uri);
             if (wb8.IsEnabled == true)
             {
                 wb8.InvokeScript("eval", new string[] { "history.go(1)" });
+            }
+            }
+            catch
+            {
             }
         }
         /// <summary>
@@ -871,6 +884,8 @@ NavigationEventArgs e)
         /// </summary>
         private void textBox1_ActionIconTapped(object sender, EventArgs e)
         {
+            try
+            {
             if (wb1.IsEnabled == true)
             {
                 wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
@@ -902,6 +917,10 @@ NavigationEventArgs e)
             if (wb8.IsEnabled == true)
             {
                 wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+            }
+            }
+            catch
+            {
             }
         }
         /// <summary>
@@ -1425,6 +1444,8 @@ NavigationEventArgs e)
         /// </summary>
         private void MenuItem_Refresh_Click(object sender, RoutedEventArgs e)
         {
+            try
+            {
             if (wb1.IsEnabled == true)
             {
                 wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
@@ -1457,9 +1478,15 @@ NavigationEventArgs e)
             {
                 wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
             }
+            }
+            catch
+            {
+            }
         }
         private void MenuItem_Forward_Click(object sender, RoutedEventArgs e)
         {
+            try
+            {
             if (wb1.IsEnabled == true)
             {
                 wb1.InvokeScript("eval", new string[] { "history.go(1)" });
@@ -1491,6 +1518,10 @@ NavigationEventArgs e)
             if (wb8.IsEnabled == true)
             {
                 wb8.InvokeScript("eval", new string[] { "history.go(1)" });
+            }
+            }
+            catch
+            {
             }
         }
         /// <summary>
