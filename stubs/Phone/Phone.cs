@@ -76,7 +76,13 @@ namespace PhoneStandIn
             switch (words[0])
             {
                 case "wait":
-                    Thread.Sleep(TimeSpan.FromSeconds(arg == null ? 1 : double.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)));
+                    double seconds = 1;
+                    if (arg != null && !double.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                    {
+                        Print("[?] " + line);
+                        return;
+                    }
+                    Thread.Sleep(TimeSpan.FromSeconds(seconds));
                     Invoke(() => { });
                     return;
                 case "quit":
@@ -111,11 +117,12 @@ namespace PhoneStandIn
                     Print("[no element] " + name);
                     return;
                 }
-                Act(words[0], e, rest);
+                if (!Act(words[0], e, rest)) Print("[?] " + line);
             });
         }
 
-        private void Act(string action, FrameworkElement e, string rest)
+        /// <summary>Does the action on the element; false, with nothing done, if the console cannot read the line.</summary>
+        private bool Act(string action, FrameworkElement e, string rest)
         {
             switch (action)
             {
@@ -128,39 +135,42 @@ namespace PhoneStandIn
                         b.OnClick();
                     }
                     else Print("[not tappable] " + Label(e));
-                    break;
+                    return true;
                 case "type":
+                    if (!(e is TextBox box)) return false;
                     Focus(e);
-                    ((TextBox)e).Text = rest ?? "";
-                    break;
+                    box.Text = rest ?? "";
+                    return true;
                 case "key":
+                    if (!Enum.TryParse(rest, true, out Key key) || !Enum.IsDefined(key)) return false;
                     Focus(e);
-                    e.RaiseKeyDown((Key)Enum.Parse(typeof(Key), rest, true));
-                    break;
+                    e.RaiseKeyDown(key);
+                    return true;
                 case "focus":
                     Focus(e);
-                    break;
+                    return true;
                 case "icon":
-                    ((PhoneTextBox)e).TapActionIcon();
-                    break;
+                    if (!(e is PhoneTextBox icon)) return false;
+                    icon.TapActionIcon();
+                    return true;
                 case "hold":
                     foreach (DependencyObject d in Ancestors(e))
                         GestureService.GetGestureListener(d)?.RaiseHold(d);
                     openMenu = Ancestors(e).Select(ContextMenuService.GetContextMenu).FirstOrDefault(m => m != null);
                     if (openMenu != null)
                         Print("[menu] " + string.Join(" | ", openMenu.Items.OfType<MenuItem>().Select(i => i.Header)));
-                    break;
+                    return true;
                 case "flick":
-                    var direction = (Orientation)Enum.Parse(typeof(Orientation), rest ?? "vertical", true);
+                    if (!Enum.TryParse(rest ?? "vertical", true, out Orientation direction) || !Enum.IsDefined(direction)) return false;
                     foreach (DependencyObject d in Ancestors(e))
                         GestureService.GetGestureListener(d)?.RaiseFlick(d, direction);
-                    break;
+                    return true;
                 case "browse":
-                    ((WebBrowser)e).Browse(new Uri(rest, UriKind.Absolute));
-                    break;
+                    if (!(e is WebBrowser wb) || !Uri.TryCreate(rest, UriKind.Absolute, out Uri address)) return false;
+                    wb.Browse(address);
+                    return true;
                 default:
-                    Print("[?] " + action);
-                    break;
+                    return false;
             }
         }
 
