@@ -43,6 +43,13 @@ namespace Tests
             Phone.Invoke(() => new App().RootFrame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative)));
         }
 
+        /// <summary>Searches from the intro screen, which opens the browser page.</summary>
+        public AppSession OpenBrowser(string search = "start")
+        {
+            Do("type textBox1 " + search, "key textBox1 Enter");
+            return this;
+        }
+
         public void Do(params string[] lines)
         {
             foreach (string line in lines) Phone.Do(line);

@@ -11,13 +11,6 @@ namespace Tests
     {
         private const string Chrome = "User-Agent: Mozilla/5.0 (Linux; Android 4.0.4; LG-L160L Build/IML74K) AppleWebkit/535.19 (KHTML, like Gecko) Chrome/18.0.1025.166 Mobile Safari/535.19";
 
-        private static AppSession OpenBrowser(string search = "start")
-        {
-            var app = new AppSession();
-            app.Do("type textBox1 " + search, "key textBox1 Enter");
-            return app;
-        }
-
         [Theory]
         [InlineData("news about example.com", "http://www.google.com/search?&q=news+about+example.com")]
         [InlineData("localhost", "http://www.google.com/search?&q=localhost")]
@@ -25,7 +18,7 @@ namespace Tests
         [InlineData("example.com", "http://example.com/")]
         public void AddressBarSearchesOrOpensTheAddressInTheCurrentTab(string typed, string address)
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 var wb1 = app.Get<WebBrowser>("wb1");
                 bool spinning = false;
@@ -40,7 +33,7 @@ namespace Tests
         [Fact]
         public void AddressBarRefusesTextThatIsNoAddress()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("type textBox1 [x.y", "key textBox1 Enter");
                 Assert.Contains("[message] Invalid URL", app.Output);
@@ -52,7 +45,7 @@ namespace Tests
         [Fact]
         public void TabsShowTheirOwnBrowserAndLabelIt()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("tap CB1");
                 Assert.Equal(Visibility.Visible, app.Get<Panorama>("panorama1").Visibility);
@@ -84,7 +77,7 @@ namespace Tests
         [Fact]
         public void BackForwardAndRefreshMoveInTheCurrentTab()
         {
-            using (var app = OpenBrowser("one.example"))
+            using (var app = new AppSession().OpenBrowser("one.example"))
             {
                 var wb1 = app.Get<WebBrowser>("wb1");
                 app.Do("type textBox1 two.example", "key textBox1 Enter");
@@ -105,7 +98,7 @@ namespace Tests
         [Fact]
         public void BackForwardAndRefreshInATabWithNothingLoadedDoNothing()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("tap CB1", "tap tab2", "tap backButton", "tap button2", "tap refresh", "icon textBox1",
                     "hold wb2", "tap refresh", "hold wb2", "tap forward");
@@ -123,7 +116,7 @@ namespace Tests
         [Fact]
         public void UserAgentChoiceGoesWithEveryLaterNavigation()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("tap RB2", "type textBox1 a.example", "key textBox1 Enter");
                 Assert.Contains("[wb1] http://a.example/  (User-Agent: Opera/12.02 (Android 4.1; Linux; Opera Mobi/ADR-1111101157; U; en-US) Presto/2.9.201 Version/12.02)", app.Output);
@@ -141,11 +134,11 @@ namespace Tests
         [Fact]
         public void SettingsAreKeptForTheNextStart()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("tap CB1", "tap RB3", "tap TS1", "quit");
                 app.Start();
-                app.Do("type textBox1 a.example", "key textBox1 Enter");
+                app.OpenBrowser("a.example");
                 Assert.True(app.Get<CheckBox>("CB1").IsChecked);
                 Assert.Equal(Visibility.Visible, app.Get<Panorama>("panorama1").Visibility);
                 Assert.True(app.Get<RadioButton>("RB3").IsChecked);
@@ -158,7 +151,7 @@ namespace Tests
         [Fact]
         public void MenuSlidesInAndOutAndTheBackKeyClosesItBeforeEndingTheApp()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 var settings = (CompositeTransform)app.Get<Grid>("settings").RenderTransform;
                 app.Do("tap button1");
@@ -176,7 +169,7 @@ namespace Tests
         [Fact]
         public void ContextMenuExitEndsTheApp()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("hold BrowserHost");
                 Assert.Contains("[menu] refresh | forward | exit", app.Output);
@@ -188,7 +181,7 @@ namespace Tests
         [Fact]
         public void HoldGoesFullScreenAndAVerticalFlickComesBack()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("flick BrowserHost vertical");
                 Assert.Equal(new Thickness(0, 0, 0, 60), app.Get<Grid>("BrowserHost").Margin);
@@ -214,7 +207,7 @@ namespace Tests
         [Fact]
         public void HelpShowsTheIntroOverlayAndAboutShowsThePrompt()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("tap help");
                 Assert.Equal(Visibility.Visible, app.Get<Grid>("IntroScreen").Visibility);
@@ -228,7 +221,7 @@ namespace Tests
         [Fact]
         public void FocusInTheAddressBarSelectsItAndDimsThePage()
         {
-            using (var app = OpenBrowser())
+            using (var app = new AppSession().OpenBrowser())
             {
                 app.Do("focus textBox1");
                 var textBox1 = app.Get<PhoneTextBox>("textBox1");

@@ -12,8 +12,8 @@ namespace Tests
 
         private static AppSession SignIn(string token)
         {
-            var app = new AppSession();
-            app.Do("type textBox1 news", "key textBox1 Enter", "tap log in", "browse authorizationBrowser " + Callback + "#access_token=" + token + "&expires_in=0");
+            var app = new AppSession().OpenBrowser("news");
+            app.Do("tap log in", "browse authorizationBrowser " + Callback + "#access_token=" + token + "&expires_in=0");
             return app;
         }
 
@@ -36,9 +36,9 @@ namespace Tests
         [Fact]
         public void OtherPagesAndFailedCallbacksSignNobodyIn()
         {
-            using (var app = new AppSession())
+            using (var app = new AppSession().OpenBrowser("news"))
             {
-                app.Do("type textBox1 news", "key textBox1 Enter", "tap log in", "browse authorizationBrowser https://www.facebook.com/login.php?next=dialog");
+                app.Do("tap log in", "browse authorizationBrowser https://www.facebook.com/login.php?next=dialog");
                 Assert.Equal(Visibility.Visible, app.Get<WebBrowser>("authorizationBrowser").Visibility);
                 Assert.DoesNotContain("[message]", app.Output);
 
@@ -89,9 +89,9 @@ namespace Tests
         [Fact]
         public void OpenLoginPageShowsFacebookLoginAndBackReturns()
         {
-            using (var app = new AppSession())
+            using (var app = new AppSession().OpenBrowser("news"))
             {
-                app.Do("type textBox1 news", "key textBox1 Enter", "tap open login page");
+                app.Do("tap open login page");
                 Assert.Contains("[loginBrowser] https://m.facebook.com/login.php", app.Output);
                 Assert.Contains("[page] /Pages/FacebookLoginPage.xaml", app.Output);
                 app.Do("back");

@@ -8,9 +8,8 @@ namespace Tests
         [Fact]
         public void SearchFromTheIntroScreenOpensInTabOne()
         {
-            using (var app = new AppSession())
+            using (var app = new AppSession().OpenBrowser("cats and dogs"))
             {
-                app.Do("type textBox1 cats and dogs", "key textBox1 Enter");
                 Assert.Contains("[page] /BrowserPage.xaml?SearchBoxText=cats and dogs", app.Output);
                 Assert.Equal("http://www.google.com/search?&q=cats+and+dogs", app.Get<WebBrowser>("wb1").Source.AbsoluteUri);
                 Assert.Equal("http://www.google.com/search?&q=cats+and+dogs", app.Get<PhoneTextBox>("textBox1").Text);

@@ -36,8 +36,8 @@ namespace Tests
 
         private static AppSession OpenWeather(string place)
         {
-            var app = new AppSession();
-            app.Do("type textBox1 news", "key textBox1 Enter", "type textBox2 " + place);
+            var app = new AppSession().OpenBrowser("news");
+            app.Do("type textBox2 " + place);
             return app;
         }
 
@@ -81,7 +81,7 @@ namespace Tests
             {
                 app.Do("key textBox2 Enter", "tap TS1", "quit");
                 app.Start();
-                app.Do("type textBox1 news", "key textBox1 Enter");
+                app.OpenBrowser("news");
                 Assert.Equal("London", app.Get<PhoneTextBox>("textBox2").Text);
                 app.WaitFor(() => Rows(app).Length == 3);
                 Assert.Equal(3, Rows(app).Length);
@@ -124,7 +124,7 @@ namespace Tests
             {
                 app.Do("key textBox2 Enter", "quit");
                 app.Start();
-                app.Do("type textBox1 news", "key textBox1 Enter");
+                app.OpenBrowser("news");
                 Assert.False(app.Phone.Ended);
                 Assert.Equal("http://www.google.com/search?&q=news", app.Get<WebBrowser>("wb1").Source.AbsoluteUri);
                 Assert.Equal("", app.Get<PhoneTextBox>("textBox2").Text);
