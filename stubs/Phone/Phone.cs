@@ -167,7 +167,7 @@ namespace PhoneStandIn
                     return true;
                 case "browse":
                     if (!(e is WebBrowser wb) || !Uri.TryCreate(rest, UriKind.Absolute, out Uri address)) return false;
-                    wb.Browse(address);
+                    wb.Navigate(address); // the page moves by itself, as a link or a redirect does
                     return true;
                 default:
                     return false;

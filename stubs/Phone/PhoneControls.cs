@@ -159,9 +159,6 @@ namespace Microsoft.Phone.Controls
             return null;
         }
 
-        /// <summary>The page moves to another address by itself, as a link or a redirect does.</summary>
-        internal void Browse(Uri uri) { Go(uri, null, true); }
-
         private void Go(Uri uri, string headers, bool addToHistory)
         {
             PhoneStandIn.Phone.Print("[" + Name + "] " + (uri.IsAbsoluteUri ? uri.AbsoluteUri : uri.OriginalString) + (headers == null ? "" : "  (" + headers + ")"));
