@@ -278,38 +278,38 @@ namespace Android_Web_Browser
         {
             try
             {
-            if (wb1.IsEnabled == true)
-            {
-                wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb2.IsEnabled == true)
-            {
-                wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
             }
             catch
             {
@@ -739,38 +739,38 @@ BitmapImage(uri);
         {
             try
             {
-            if (wb1.IsEnabled == true)
-            {
-                wb1.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb2.IsEnabled == true)
-            {
-                wb2.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
             }
             catch
             {
@@ -886,38 +886,38 @@ NavigationEventArgs e)
         {
             try
             {
-            if (wb1.IsEnabled == true)
-            {
-                wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb2.IsEnabled == true)
-            {
-                wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
             }
             catch
             {
@@ -1446,38 +1446,38 @@ NavigationEventArgs e)
         {
             try
             {
-            if (wb1.IsEnabled == true)
-            {
-                wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb2.IsEnabled == true)
-            {
-                wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
             }
             catch
             {
@@ -1487,38 +1487,38 @@ NavigationEventArgs e)
         {
             try
             {
-            if (wb1.IsEnabled == true)
-            {
-                wb1.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb2.IsEnabled == true)
-            {
-                wb2.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
             }
             catch
             {
