@@ -321,11 +321,11 @@ namespace Android_Web_Browser
             {
                 PB1.IsIndeterminate = true;
                 // For example, "cats dogs" becomes the query "cats+dogs", and "localhost" with no
-                // dot is also searched. Only spaces are replaced, so other characters go into the
-                // query as typed.
+                // dot is also searched. Other characters such as '&', '#' or '+' are escaped, so
+                // they stay part of the query.
                 if (textBox1.Text.Contains(" ") || !textBox1.Text.Contains("."))
                 {
-                    string text = textBox1.Text.Replace(" ", "+");
+                    string text = Uri.EscapeDataString(textBox1.Text).Replace("%20", "+");
                     if (wb1.IsEnabled == true)
                     {
                         wb1.Navigate(new Uri("http://www.google.com/search?&q=" + text, UriKind.Absolute), null, useragent);
@@ -1395,7 +1395,7 @@ NavigationEventArgs e)
             textBox1.Text = NavigationContext.QueryString["SearchBoxText"];
             if (textBox1.Text.Contains(" ") || !textBox1.Text.Contains("."))
             {
-                string text = textBox1.Text.Replace(" ", "+");
+                string text = Uri.EscapeDataString(textBox1.Text).Replace("%20", "+");
                 wb1.Navigate(new Uri("http://www.google.com/search?&q=" + text, UriKind.Absolute), null, useragent);
             }
             else if (textBox1.Text.StartsWith("http://") || textBox1.Text.StartsWith("www.") ||

@@ -100,8 +100,9 @@ namespace webbit
         {
             if (e.Key == Key.Enter)
             {
-                // BrowserPage receives the typed text as the SearchBoxText query value.
-                string url2 = string.Format("/BrowserPage.xaml?SearchBoxText={0}", this.textBox1.Text);
+                // BrowserPage receives the typed text as the SearchBoxText query value, escaped so
+                // that an '&', '#' or '%' in it stays part of the value.
+                string url2 = string.Format("/BrowserPage.xaml?SearchBoxText={0}", Uri.EscapeDataString(this.textBox1.Text));
                 this.NavigationService.Navigate(new Uri(url2, UriKind.Relative));
             }
         }
