@@ -55,9 +55,12 @@ namespace Tests
         [Fact]
         public void PlaceAndEnterOrItsIconFillsTheForecastAndIsSaved()
         {
-            using (var app = OpenWeather("London"))
+            using (var app = OpenWeather("New"))
             {
-                app.Do("key textBox2 Enter");
+                app.Do("key textBox2 Space");
+                Assert.False(IsolatedStorageSettings.ApplicationSettings.Contains("Weather"));
+
+                app.Do("type textBox2 London", "key textBox2 Enter");
                 app.WaitFor(() => Rows(app).Length > 0);
                 Assert.Equal(new[]
                 {

@@ -1131,8 +1131,8 @@ NavigationEventArgs e)
         {
             WebClient client2 = new WebClient();
             client2.DownloadStringCompleted += webclient2_DownloadStringCompleted;
-            // The city text is added to the query as typed, without encoding.
-            client2.DownloadStringAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?key=YOUR_WEATHER_API_KEY&q=" + textBox2.Text + "&num_of_days=3&format=xml"));
+            // The city text is escaped, so an '&' or '#' in it stays part of the place.
+            client2.DownloadStringAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?key=YOUR_WEATHER_API_KEY&q=" + Uri.EscapeDataString(textBox2.Text) + "&num_of_days=3&format=xml"));
             IsolatedStorageSettings mysetting = IsolatedStorageSettings.ApplicationSettings;
             if (!mysetting.Contains("Weather"))
             {
@@ -1143,15 +1143,16 @@ NavigationEventArgs e)
             mysetting.Save();
         }
         /// <summary>
-        /// Runs on every key press, not only Enter, so each keystroke starts a new request and
-        /// re-saves the partly typed place. Sender and e are not used, which lets the Loaded
-        /// handler call it with nulls.
+        /// Acts on Enter only: KeyDown comes before the key's character is in the box, so any
+        /// other key would request and save the place without it. The Loaded handler calls it
+        /// with nulls to fetch the saved place.
         /// </summary>
         private void textBox2_KeyDown(object sender, KeyEventArgs e)
         {
+            if (e != null && e.Key != Key.Enter) return;
             WebClient client2 = new WebClient();
             client2.DownloadStringCompleted += webclient2_DownloadStringCompleted;
-            client2.DownloadStringAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?key=YOUR_WEATHER_API_KEY&q=" + textBox2.Text + "&num_of_days=3&format=xml"));
+            client2.DownloadStringAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?key=YOUR_WEATHER_API_KEY&q=" + Uri.EscapeDataString(textBox2.Text) + "&num_of_days=3&format=xml"));
             IsolatedStorageSettings mysetting = IsolatedStorageSettings.ApplicationSettings;
             if (!mysetting.Contains("Weather"))
             {
