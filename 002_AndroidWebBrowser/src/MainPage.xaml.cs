@@ -57,8 +57,7 @@ namespace Android_Web_Browser
             {
                 string weath = IsolatedStorageSettings.ApplicationSettings["Weather"] as string;
                 textBox2.Text = weath;
-                // The key handler is reused with null arguments, so it must never read sender or
-                // e.
+                // The key handler is reused with null arguments; a null e counts as Enter.
                 textBox2_KeyDown(null, null);
             }
             //LOAD SETTINGS DATA
@@ -208,41 +207,48 @@ namespace Android_Web_Browser
 
         /// <summary>
         /// Reloads the current tab by navigating to its own address, so the identity header is sent
-        /// again. A tab that has never loaded has no Source, and reading it would throw.
+        /// again. A tab that has never loaded has no Source; the catch absorbs the throw from
+        /// reading it, so reload does nothing there.
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-           if(wb1.IsEnabled == true)
+            try
             {
-                wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute),null,useragent);
-            } 
-            if  (wb2.IsEnabled == true)
-            {
-                wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+               if(wb1.IsEnabled == true)
+                {
+                    wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute),null,useragent);
+                } 
+                if  (wb2.IsEnabled == true)
+                {
+                    wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
             }
-            if (wb3.IsEnabled == true)
+            catch
             {
-                wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
             }
         }
 
@@ -648,41 +654,48 @@ namespace Android_Web_Browser
 
         /// <summary>
         /// Forward goes through page script. It needs a loaded page that accepts InvokeScript, and
-        /// the control's own history is not used.
+        /// the control's own history is not used. The catch absorbs the failure where no page is
+        /// loaded.
         /// </summary>
         private void button2_Click(object sender, RoutedEventArgs e)
         {
-            if(wb1.IsEnabled == true)
+            try
             {
-            wb1.InvokeScript("eval", new string[] { "history.go(1)" });
+                if(wb1.IsEnabled == true)
+                {
+                wb1.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb2.IsEnabled == true)
+                {
+                wb2.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb3.IsEnabled == true)
+                {
+                wb3.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.InvokeScript("eval", new string[] { "history.go(1)" });
+                } 
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.InvokeScript("eval", new string[] { "history.go(1)" });
+                }
             }
-            if (wb2.IsEnabled == true)
+            catch
             {
-            wb2.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb3.IsEnabled == true)
-            {
-            wb3.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.InvokeScript("eval", new string[] { "history.go(1)" });
-            } 
-            if (wb5.IsEnabled == true)
-            {
-                wb5.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.InvokeScript("eval", new string[] { "history.go(1)" });
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.InvokeScript("eval", new string[] { "history.go(1)" });
             }
         }
 
@@ -839,37 +852,43 @@ namespace Android_Web_Browser
         /// </summary>
         private void textBox1_ActionIconTapped(object sender, EventArgs e)
         {
-            if (wb1.IsEnabled == true)
+            try
             {
-                wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.Navigate(new Uri(wb1.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
+                }
             }
-            if (wb2.IsEnabled == true)
+            catch
             {
-                wb2.Navigate(new Uri(wb2.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.Navigate(new Uri(wb3.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.Navigate(new Uri(wb4.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.Navigate(new Uri(wb5.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.Navigate(new Uri(wb6.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.Navigate(new Uri(wb7.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.Navigate(new Uri(wb8.Source.AbsoluteUri, UriKind.Absolute), null, useragent);
             }
         }
 
@@ -1067,41 +1086,48 @@ namespace Android_Web_Browser
         }
 
         /// <summary>
-        /// Back uses page script, like forward, with the same need for a loaded page.
+        /// Back uses page script, like forward, with the same need for a loaded page and the same
+        /// catch.
         /// </summary>
         private void backButton_Click(object sender, RoutedEventArgs e)
         {
-            if (wb1.IsEnabled == true)
+            try
             {
-                wb1.InvokeScript("eval", new string[] { "history.go(-1)" });
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.InvokeScript("eval", new string[] { "history.go(-1)" });
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.InvokeScript("eval", new string[] { "history.go(-1)" });
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.InvokeScript("eval", new string[] { "history.go(-1)" });
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.InvokeScript("eval", new string[] { "history.go(-1)" });
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.InvokeScript("eval", new string[] { "history.go(-1)" });
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.InvokeScript("eval", new string[] { "history.go(-1)" });
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.InvokeScript("eval", new string[] { "history.go(-1)" });
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.InvokeScript("eval", new string[] { "history.go(-1)" });
+                }
             }
-            if (wb2.IsEnabled == true)
+            catch
             {
-                wb2.InvokeScript("eval", new string[] { "history.go(-1)" });
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.InvokeScript("eval", new string[] { "history.go(-1)" });
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.InvokeScript("eval", new string[] { "history.go(-1)" });
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.InvokeScript("eval", new string[] { "history.go(-1)" });
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.InvokeScript("eval", new string[] { "history.go(-1)" });
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.InvokeScript("eval", new string[] { "history.go(-1)" });
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.InvokeScript("eval", new string[] { "history.go(-1)" });
             }
         }
 
@@ -1510,12 +1536,13 @@ namespace Android_Web_Browser
         }
 
         /// <summary>
-        /// Runs on every key, not only Enter, so each keystroke starts its own request and
-        /// overwrites the saved place. Replies may arrive out of order, and the last one to finish
-        /// fills the list.
+        /// Acts on Enter only: KeyDown comes before the key's character is in the box, so any
+        /// other key would request and save the place without it. The constructor calls it with
+        /// nulls to fetch the saved place.
         /// </summary>
         private void textBox2_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
+            if (e != null && e.Key != System.Windows.Input.Key.Enter) return;
             // A new client per call; any earlier request is left to complete and will still fill
             // the list.
             WebClient webclient2 = new WebClient();
