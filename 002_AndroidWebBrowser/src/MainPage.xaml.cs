@@ -48,10 +48,6 @@ namespace Android_Web_Browser
             wb6.Visibility = Visibility.Collapsed;
             wb7.Visibility = Visibility.Collapsed;
             wb8.Visibility = Visibility.Collapsed;
-            // The start page is loaded with the header so the first page is sent with the chosen
-            // identity.
-            wb1.Navigate(new Uri("http://www.google.com"), null, useragent);
-            
             // A saved place fetches the forecast at start-up.
             if (IsolatedStorageSettings.ApplicationSettings.Contains("Weather"))
             {
@@ -121,6 +117,9 @@ namespace Android_Web_Browser
             {
                 //nothing
              }
+            // The start page is loaded with the header after the settings are restored, so the first
+            // page is sent with the chosen identity.
+            wb1.Navigate(new Uri("http://www.google.com"), null, useragent);
             //BINGDOWNLOAD
             pu = new WebClient();
             // Only one entry is requested, and this client is never reused, so the completion
@@ -265,7 +264,7 @@ namespace Android_Web_Browser
                 if (containsSpace || !textBox1.Text.Contains("."))
                 {
                     // With one tab enabled, exactly one of the following branches navigates.
-                    string search = textBox1.Text.Replace(" ", "+");
+                    string search = Uri.EscapeDataString(textBox1.Text).Replace("%20", "+");
                     if (wb1.IsEnabled == true)
                     {
                         wb1.Navigate(new Uri("http://www.google.com/search?&q=" + search, UriKind.Absolute), null, useragent);
@@ -647,8 +646,8 @@ namespace Android_Web_Browser
             else
             {
                 var storyboard = this.CreateFadeInOutAnimation(1, 0);
+                storyboard.Completed += (s, args) => settings.Visibility = Visibility.Collapsed;
                 storyboard.Begin();
-                settings.Visibility = Visibility.Collapsed;
             }
         }
 
@@ -1520,8 +1519,8 @@ namespace Android_Web_Browser
         {
             WebClient webclient2 = new WebClient();
             webclient2.DownloadStringCompleted += new DownloadStringCompletedEventHandler(webclient2_DownloadStringCompleted);
-            // The place text goes into the query unescaped.
-            webclient2.DownloadStringAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?key=YOUR_WEATHER_API_KEY&q=" + textBox2.Text + "&num_of_days=3&format=xml"));
+            // The place text is escaped, so an '&' or '#' in it stays part of the place.
+            webclient2.DownloadStringAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?key=YOUR_WEATHER_API_KEY&q=" + Uri.EscapeDataString(textBox2.Text) + "&num_of_days=3&format=xml"));
             
             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
             if (!settings.Contains("Weather"))
@@ -1547,7 +1546,7 @@ namespace Android_Web_Browser
             // the list.
             WebClient webclient2 = new WebClient();
             webclient2.DownloadStringCompleted += new DownloadStringCompletedEventHandler(webclient2_DownloadStringCompleted);
-            webclient2.DownloadStringAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?key=YOUR_WEATHER_API_KEY&q=" + textBox2.Text + "&num_of_days=3&format=xml"));
+            webclient2.DownloadStringAsync(new Uri("http://free.worldweatheronline.com/feed/weather.ashx?key=YOUR_WEATHER_API_KEY&q=" + Uri.EscapeDataString(textBox2.Text) + "&num_of_days=3&format=xml"));
 
             IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
             // An empty place is still requested and saved, so the next start-up repeats it.
