@@ -632,8 +632,8 @@ namespace Android_Web_Browser
         }
 
         /// <summary>
-        /// The fade is started and the visibility set in the same handler, so the panel's
-        /// Visibility is what decides whether it shows at once.
+        /// Opening shows the panel at once and fades it in; closing fades it out and collapses it
+        /// when the fade has ended.
         /// </summary>
         private void button1_Click(object sender, RoutedEventArgs e)
         {
