@@ -27,31 +27,34 @@ namespace Android_Web_Browser
         private void Back_Click(object sender, RoutedEventArgs e)
         {
             // Back runs through page script, so it only works while the loaded page allows script;
-            // IsScriptEnabled is set in the markup.
-            webBrowser1.InvokeScript("eval", new string[] { "history.go(-1)" });
+            // IsScriptEnabled is set in the markup. With no page loaded yet the script throws, and
+            // the catch lets back, forward and reload do nothing.
+            try {webBrowser1.InvokeScript("eval", new string[] { "history.go(-1)" });} catch {}
         }
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            webBrowser1.InvokeScript("eval", new string[] { "history.go(1)" });
+            try {webBrowser1.InvokeScript("eval", new string[] { "history.go(1)" });} catch {}
         }
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
             // history.go(0) reloads the current page inside the browser's own history.
-            webBrowser1.InvokeScript("eval", new string[] { "history.go(0)" });
+            try {webBrowser1.InvokeScript("eval", new string[] { "history.go(0)" });} catch {}
         }
         private void textBox1_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Enter)
             {
                 // Any space makes the text a search query, even if it looks like an address, for
-                // example "news today" searches for news+today.
+                // example "news today" searches for news+today. Other characters such as '&' or
+                // '#' are escaped, so they stay part of the query.
                 if (textBox1.Text.Contains(" ")){
-                    string srch = textBox1.Text.Replace(" ", "+");
+                    string srch = Uri.EscapeDataString(textBox1.Text).Replace("%20", "+");
                     webBrowser1.Navigate(new Uri("http://www.google.com/search?&q=" + srch, UriKind.Absolute),null, "User-Agent: Mozilla/5.0 (Linux; U; Android 2.2; en-gb; Nexus One Build/FRF50) AppleWebKit/533.1 (KHTML, like Gecko) Version/4.0 Mobile Safari/533.1");
                 }
                 else if (!textBox1.Text.StartsWith("http://") && !textBox1.Text.StartsWith("https://")){
+                    // An empty bar gives "http://" alone, which is no address; the catch says so.
                     textBox1.Text=("http://" + textBox1.Text);
-                    webBrowser1.Navigate(new Uri(textBox1.Text, UriKind.Absolute), null, "User-Agent: Mozilla/5.0 (Linux; U; Android 2.2; en-gb; Nexus One Build/FRF50) AppleWebKit/533.1 (KHTML, like Gecko) Version/4.0 Mobile Safari/533.1");
+                    try {webBrowser1.Navigate(new Uri(textBox1.Text, UriKind.Absolute), null, "User-Agent: Mozilla/5.0 (Linux; U; Android 2.2; en-gb; Nexus One Build/FRF50) AppleWebKit/533.1 (KHTML, like Gecko) Version/4.0 Mobile Safari/533.1");} catch {MessageBox.Show("Invalid url");}
                 }
                 else
                 {
@@ -66,12 +69,12 @@ namespace Android_Web_Browser
 
         /// <summary>
         /// Cancelling stops the hardware Back key from leaving the app and steps back through page
-        /// history instead.
+        /// history instead; with no page loaded yet, the catch lets it do nothing.
         /// </summary>
         protected override void OnBackKeyPress(System.ComponentModel.CancelEventArgs e)
         {
             e.Cancel = true;
-            webBrowser1.InvokeScript("eval", new string[] { "history.go(-1)" });
+            try {webBrowser1.InvokeScript("eval", new string[] { "history.go(-1)" });} catch {}
         }
 
         private void webBrowser1_Navigated(object sender, NavigationEventArgs e)
