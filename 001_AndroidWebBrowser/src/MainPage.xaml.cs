@@ -45,77 +45,90 @@ namespace Android_Web_Browser
         {
             // This does the same as the hardware back key, but without first closing the settings
             // panel. It is itself on that panel, so the panel stays open.
-            if (wb1.IsEnabled == true)
+            try
             {
-                wb1.InvokeScript("eval", "history.go(-1)");
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.InvokeScript("eval", "history.go(-1)");
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.InvokeScript("eval", "history.go(-1)");
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.InvokeScript("eval", "history.go(-1)");
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.InvokeScript("eval", "history.go(-1)");
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.InvokeScript("eval", "history.go(-1)");
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.InvokeScript("eval", "history.go(-1)");
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.InvokeScript("eval", "history.go(-1)");
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.InvokeScript("eval", "history.go(-1)");
+                }
             }
-            if (wb2.IsEnabled == true)
+            catch
             {
-                wb2.InvokeScript("eval", "history.go(-1)");
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.InvokeScript("eval", "history.go(-1)");
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.InvokeScript("eval", "history.go(-1)");
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.InvokeScript("eval", "history.go(-1)");
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.InvokeScript("eval", "history.go(-1)");
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.InvokeScript("eval", "history.go(-1)");
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.InvokeScript("eval", "history.go(-1)");
             }
         }
 
         /// <summary>
         /// This is the refresh button. history.go(0) reloads the current page of the enabled
-        /// browser.
+        /// browser. As with back and forward, the catch absorbs the failure in a tab that has
+        /// loaded nothing.
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            if (wb1.IsEnabled == true)
+            try
             {
-                wb1.InvokeScript("eval", "history.go(0)");
+                if (wb1.IsEnabled == true)
+                {
+                    wb1.InvokeScript("eval", "history.go(0)");
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.InvokeScript("eval", "history.go(0)");
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.InvokeScript("eval", "history.go(0)");
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.InvokeScript("eval", "history.go(0)");
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.InvokeScript("eval", "history.go(0)");
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.InvokeScript("eval", "history.go(0)");
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.InvokeScript("eval", "history.go(0)");
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.InvokeScript("eval", "history.go(0)");
+                }
             }
-            if (wb2.IsEnabled == true)
+            catch
             {
-                wb2.InvokeScript("eval", "history.go(0)");
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.InvokeScript("eval", "history.go(0)");
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.InvokeScript("eval", "history.go(0)");
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.InvokeScript("eval", "history.go(0)");
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.InvokeScript("eval", "history.go(0)");
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.InvokeScript("eval", "history.go(0)");
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.InvokeScript("eval", "history.go(0)");
             }
         }
 
@@ -132,8 +145,9 @@ namespace Android_Web_Browser
                 {
                     string searchtext;
                     // A space becomes '+', the query-string form of a space. For example, "cats
-                    // and dogs" is sent as q=cats+and+dogs.
-                    searchtext = textBox1.Text.Replace(" ", "+"); // replace spaces
+                    // and dogs" is sent as q=cats+and+dogs. Other characters such as '&', '#' or
+                    // '+' are escaped, so they stay part of the query.
+                    searchtext = Uri.EscapeDataString(textBox1.Text).Replace("%20", "+"); // escape, spaces as '+'
                     // Every action below checks IsEnabled because exactly one browser is enabled
                     // at a time, and that flag marks the current tab. If a tab handler left two
                     // browsers enabled, one Enter key would send both of them to the same address.
@@ -278,38 +292,45 @@ namespace Android_Web_Browser
             else
             {
                 // history.go runs as script inside the page, which relies on IsScriptEnabled being
-                // set on each browser in the XAML.
-                if (wb1.IsEnabled == true)
+                // set on each browser in the XAML. In a tab that has loaded nothing it throws, and
+                // the catch lets the key do nothing there.
+                try
                 {
-                    wb1.InvokeScript("eval", "history.go(-1)");
+                    if (wb1.IsEnabled == true)
+                    {
+                        wb1.InvokeScript("eval", "history.go(-1)");
+                    }
+                    if (wb2.IsEnabled == true)
+                    {
+                        wb2.InvokeScript("eval", "history.go(-1)");
+                    }
+                    if (wb3.IsEnabled == true)
+                    {
+                        wb3.InvokeScript("eval", "history.go(-1)");
+                    }
+                    if (wb4.IsEnabled == true)
+                    {
+                        wb4.InvokeScript("eval", "history.go(-1)");
+                    }
+                    if (wb5.IsEnabled == true)
+                    {
+                        wb5.InvokeScript("eval", "history.go(-1)");
+                    }
+                    if (wb6.IsEnabled == true)
+                    {
+                        wb6.InvokeScript("eval", "history.go(-1)");
+                    }
+                    if (wb7.IsEnabled == true)
+                    {
+                        wb7.InvokeScript("eval", "history.go(-1)");
+                    }
+                    if (wb8.IsEnabled == true)
+                    {
+                        wb8.InvokeScript("eval", "history.go(-1)");
+                    }
                 }
-                if (wb2.IsEnabled == true)
+                catch
                 {
-                    wb2.InvokeScript("eval", "history.go(-1)");
-                }
-                if (wb3.IsEnabled == true)
-                {
-                    wb3.InvokeScript("eval", "history.go(-1)");
-                }
-                if (wb4.IsEnabled == true)
-                {
-                    wb4.InvokeScript("eval", "history.go(-1)");
-                }
-                if (wb5.IsEnabled == true)
-                {
-                    wb5.InvokeScript("eval", "history.go(-1)");
-                }
-                if (wb6.IsEnabled == true)
-                {
-                    wb6.InvokeScript("eval", "history.go(-1)");
-                }
-                if (wb7.IsEnabled == true)
-                {
-                    wb7.InvokeScript("eval", "history.go(-1)");
-                }
-                if (wb8.IsEnabled == true)
-                {
-                    wb8.InvokeScript("eval", "history.go(-1)");
                 }
             }
         }
@@ -545,39 +566,45 @@ namespace Android_Web_Browser
 
         private void button2_Click(object sender, RoutedEventArgs e)
         {
-            if (wb1.IsEnabled == true)
+            try
             {
-                // history.go(1) moves forward one entry in the current tab's history. If there is
-                // no later entry, no page change follows.
-                wb1.InvokeScript("eval", "history.go(1)");
+                if (wb1.IsEnabled == true)
+                {
+                    // history.go(1) moves forward one entry in the current tab's history. If there
+                    // is no later entry, no page change follows.
+                    wb1.InvokeScript("eval", "history.go(1)");
+                }
+                if (wb2.IsEnabled == true)
+                {
+                    wb2.InvokeScript("eval", "history.go(1)");
+                }
+                if (wb3.IsEnabled == true)
+                {
+                    wb3.InvokeScript("eval", "history.go(1)");
+                }
+                if (wb4.IsEnabled == true)
+                {
+                    wb4.InvokeScript("eval", "history.go(1)");
+                }
+                if (wb5.IsEnabled == true)
+                {
+                    wb5.InvokeScript("eval", "history.go(1)");
+                }
+                if (wb6.IsEnabled == true)
+                {
+                    wb6.InvokeScript("eval", "history.go(1)");
+                }
+                if (wb7.IsEnabled == true)
+                {
+                    wb7.InvokeScript("eval", "history.go(1)");
+                }
+                if (wb8.IsEnabled == true)
+                {
+                    wb8.InvokeScript("eval", "history.go(1)");
+                }
             }
-            if (wb2.IsEnabled == true)
+            catch
             {
-                wb2.InvokeScript("eval", "history.go(1)");
-            }
-            if (wb3.IsEnabled == true)
-            {
-                wb3.InvokeScript("eval", "history.go(1)");
-            }
-            if (wb4.IsEnabled == true)
-            {
-                wb4.InvokeScript("eval", "history.go(1)");
-            }
-            if (wb5.IsEnabled == true)
-            {
-                wb5.InvokeScript("eval", "history.go(1)");
-            }
-            if (wb6.IsEnabled == true)
-            {
-                wb6.InvokeScript("eval", "history.go(1)");
-            }
-            if (wb7.IsEnabled == true)
-            {
-                wb7.InvokeScript("eval", "history.go(1)");
-            }
-            if (wb8.IsEnabled == true)
-            {
-                wb8.InvokeScript("eval", "history.go(1)");
             }
         }
 
