@@ -1116,11 +1116,11 @@ NavigationEventArgs e)
                                    {
                                        // The names must match the bindings in the list template:
                                        // icon, day_of_week, condition, high and low.
-                                       day_of_week = (string)weather.Element("date").Value,
-                                       high = (string)weather.Element("tempMaxF").Value,
-                                       low = (string)weather.Element("tempMinF").Value,
-                                       icon = (string)weather.Element("weatherIconUrl").Value,
-                                       condition = (string)weather.Element("weatherDesc").Value
+                                       day_of_week = weather.Element("date").Value,
+                                       high = weather.Element("tempMaxF").Value,
+                                       low = weather.Element("tempMinF").Value,
+                                       icon = weather.Element("weatherIconUrl").Value,
+                                       condition = weather.Element("weatherDesc").Value
                                    };
         }
         /// <summary>
