@@ -17,8 +17,8 @@ namespace webbit
     {
         public string URL
         {
-            get { return af; }
-            set { af = value; }
+            get { return _url; }
+            set { _url = value; }
         }
 
         System.IO.IsolatedStorage.IsolatedStorageSettings ISSetting = IsolatedStorageSettings.ApplicationSettings;
@@ -61,7 +61,7 @@ namespace webbit
 
         #region Getting and Changing the Phone's Background
         WebClient pu;
-        string af;
+        string _url;
 
         /// <summary>
         /// Runs once per start. On an error or cancel, the background is left unchanged.
@@ -74,11 +74,8 @@ namespace webbit
                 XElement xdoc = XElement.Parse(e.Result);
                 URL = xdoc.Element("image").Element("url").Value;
 
-                //Plus Bing Link
-                string linkis = URL as string;
-
                 //Load Internet Image
-                BitmapImage bitmapImageD = new BitmapImage(new Uri("http://www.bing.com" + linkis, UriKind.Absolute));
+                BitmapImage bitmapImageD = new BitmapImage(new Uri("http://www.bing.com" + URL, UriKind.Absolute));
 
                 ImageBrush myBrush = new ImageBrush();
                 myBrush.Stretch = Stretch.UniformToFill;
