@@ -121,7 +121,7 @@ namespace Android_Web_Browser
             // page is sent with the chosen identity.
             wb1.Navigate(new Uri("http://www.google.com"), null, useragent);
             //BINGDOWNLOAD
-            pu = new WebClient();
+            bingClient = new WebClient();
             // Only one entry is requested, and this client is never reused, so the completion
             // handler runs at most once per page.
             string url = "http://www.bing.com/HPImageArchive.aspx?format=xml&idx=0&n=1";
@@ -129,15 +129,15 @@ namespace Android_Web_Browser
             // but shows the picture on the next page load.
             if (CB2.IsChecked == true)
             {
-                pu.DownloadStringAsync(new Uri(url));
+                bingClient.DownloadStringAsync(new Uri(url));
             }
-            pu.DownloadStringCompleted += new DownloadStringCompletedEventHandler(pun_DownloadStringCompleted);//finished
+            bingClient.DownloadStringCompleted += new DownloadStringCompletedEventHandler(bingClient_DownloadStringCompleted);//finished
         }
         /// <summary>
         /// Kept in a field so the request started in the constructor stays reachable until it
         /// completes.
         /// </summary>
-        WebClient pu;
+        WebClient bingClient;
         /// <summary>
         /// Scratch values for building the saved settings string; each holds its token or "no" once
         /// a save handler has run.
@@ -1133,7 +1133,7 @@ namespace Android_Web_Browser
         /// <summary>
         /// Applies the picture to both the settings panel and the content area, sharing one brush.
         /// </summary>
-        private void pun_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
+        private void bingClient_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
             //bing images
             if (e.Error == null && !e.Cancelled)
@@ -1161,7 +1161,7 @@ namespace Android_Web_Browser
 
         /// <summary>
         /// Serves the CB2 box. It only saves the flag; the picture itself is applied in
-        /// pun_DownloadStringCompleted.
+        /// bingClient_DownloadStringCompleted.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {

@@ -40,10 +40,10 @@ namespace webbit
                 {
                     // If this raises ts1checked, that handler writes back the same value.
                     TS1.IsChecked = true;
-                    pu = new WebClient();
+                    bingClient = new WebClient();
                     string wallpaper = "http://www.bing.com/HPImageArchive.aspx?format=xml&idx=0&n=1";
-                    pu.DownloadStringAsync(new Uri(wallpaper));
-                    pu.DownloadStringCompleted += new DownloadStringCompletedEventHandler(pun_DownloadStringCompleted);
+                    bingClient.DownloadStringAsync(new Uri(wallpaper));
+                    bingClient.DownloadStringCompleted += new DownloadStringCompletedEventHandler(bingClient_DownloadStringCompleted);
                 }
                 else { TS1.IsChecked = false; }
             }
@@ -51,22 +51,22 @@ namespace webbit
             {
                 ISSetting.Add("DataKey2", "autodownloadbackground");
                 TS1.IsChecked = true;
-                pu = new WebClient();
+                bingClient = new WebClient();
                 string wallpaper = "http://www.bing.com/HPImageArchive.aspx?format=xml&idx=0&n=1";
-                pu.DownloadStringAsync(new Uri(wallpaper));
-                pu.DownloadStringCompleted += new DownloadStringCompletedEventHandler(pun_DownloadStringCompleted);
+                bingClient.DownloadStringAsync(new Uri(wallpaper));
+                bingClient.DownloadStringCompleted += new DownloadStringCompletedEventHandler(bingClient_DownloadStringCompleted);
 
             }
         }
 
         #region Getting and Changing the Phone's Background
-        WebClient pu;
+        WebClient bingClient;
         string _url;
 
         /// <summary>
         /// Runs once per start. On an error or cancel, the background is left unchanged.
         /// </summary>
-        private void pun_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
+        private void bingClient_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
             if (e.Error == null && !e.Cancelled)
             {
