@@ -1259,8 +1259,8 @@ NavigationEventArgs e)
         private void LoadFacebookData()
         {
             GetUserProfilePicture();
-            GraphApiSample();
-            FqlSample();
+            GetUserName();
+            GetFriendCount();
         }
         /// <summary>
         /// Builds the square profile picture URL with the token and shows it in picProfile.
@@ -1274,7 +1274,7 @@ NavigationEventArgs e)
         /// Reads the "me" object and shows the name fields. Keys absent from the response make the
         /// indexer throw inside the callback.
         /// </summary>
-        private void GraphApiSample()
+        private void GetUserName()
         {
             var fb = new FacebookClient(_accessToken);
 
@@ -1302,7 +1302,7 @@ NavigationEventArgs e)
         /// Counts friends by running an FQL query over the friend table for me(). The shown number
         /// is the size of the returned "data" list.
         /// </summary>
-        private void FqlSample()
+        private void GetFriendCount()
         {
             var fb = new FacebookClient(_accessToken);
             fb.GetCompleted += (o, e) =>
