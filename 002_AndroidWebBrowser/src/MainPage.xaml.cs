@@ -1147,9 +1147,8 @@ namespace Android_Web_Browser
                 if (CB2.IsChecked == true)
                 {
                     URL = infoSet.Element("image").Element("url").Value;
-                    string url = URL;
                     // The url element holds a path, so the host is put in front of it.
-                    BitmapImage bitmapimg = new BitmapImage(new Uri("http://www.bing.com" + url, UriKind.Absolute));
+                    BitmapImage bitmapimg = new BitmapImage(new Uri("http://www.bing.com" + URL, UriKind.Absolute));
                     ImageBrush backgroundImage = new ImageBrush();
                     backgroundImage.Stretch = Stretch.UniformToFill;
                     backgroundImage.ImageSource = bitmapimg;
